@@ -1,0 +1,18 @@
+using System;
+
+namespace C3AgentIA.Events
+{
+    /// <summary>
+    /// Initialisation outcome as reported by the agent, copied field for field.
+    /// </summary>
+    public class InitResultEventArgs : EventArgs
+    {
+        public string StrError { get; set; }
+
+        public double Amount { get; set; }
+
+        public string ReponseCode { get; set; }
+
+        public string C3Error { get; set; }
+    }
+}
