@@ -55,7 +55,7 @@ namespace C3AgentIA
 		void m_refC3api_Display(string posDisplay, C3AgentApi.DisplayOptions displayOptions)
 		{
 			if (Display != null)
-				Display(this, new global::C3AgentIA.Events.DisplayEventArgs() { PosDisplay = posDisplay, DisplayOptions = displayOptions.ToString() });
+				Display(this, new DisplayEventArgs() { PosDisplay = posDisplay, DisplayOptions = displayOptions.ToString() });
 		}
 
 		/// <summary>
@@ -64,7 +64,7 @@ namespace C3AgentIA
 		void m_refC3api_PaymentResult(C3AgentApi.PaymentStatus status, PaymentDetails details, string customerTicket, string merchantTicket)
 		{
 			if (PaymentResult != null)
-				PaymentResult(this, new global::C3AgentIA.Events.PaymentResultEventArgs() { 
+				PaymentResult(this, new PaymentResultEventArgs() { 
 					Status = status.ToString(), 
 					CustomerTicket = customerTicket, 
 					MerchantTicket = merchantTicket, 
@@ -81,7 +81,7 @@ namespace C3AgentIA
 		void m_refC3api_InitResult(BFAST.Ingenico.InitDetails details)
 		{
 			if (InitResult != null)
-				InitResult(this, new global::C3AgentIA.Events.InitResultEventArgs()
+				InitResult(this, new InitResultEventArgs()
 				{
 					Amount = details.Amount,
 					C3Error = details.C3Error,
@@ -93,7 +93,7 @@ namespace C3AgentIA
 		void m_refC3api_AutoTestResult(BFAST.Ingenico.AutoTestDetails details)
 		{
 			if (AutoTestResult != null)
-				AutoTestResult(this, new global::C3AgentIA.Events.AutoTestResultEventArgs()
+				AutoTestResult(this, new AutoTestResultEventArgs()
 				{
 					Amount = details.Amount,
 					C3Error = details.C3Error,
@@ -110,7 +110,7 @@ namespace C3AgentIA
 		{
 
 			if (CancelResult != null)
-				CancelResult(this, new global::C3AgentIA.Events.PaymentResultEventArgs()
+				CancelResult(this, new PaymentResultEventArgs()
 				{
 					Status = status.ToString(),
 					CustomerTicket = customerTicket,
