@@ -16,7 +16,7 @@ namespace C3AgentIA
 
 		public C3AgentIA()
 		{
-			m_refC3api = new BFAST.Ingenico.C3AgentApi();
+			m_refC3api = new C3AgentApi();
 
 			// Handlers are attached before any call can reach the agent, so no result or display
 			// callback can arrive unhandled.
@@ -78,7 +78,7 @@ namespace C3AgentIA
 				});
 		}
 
-		void m_refC3api_InitResult(BFAST.Ingenico.InitDetails details)
+		void m_refC3api_InitResult(InitDetails details)
 		{
 			if (InitResult != null)
 				InitResult(this, new InitResultEventArgs()
@@ -90,7 +90,7 @@ namespace C3AgentIA
 				});
 		}
 
-		void m_refC3api_AutoTestResult(BFAST.Ingenico.AutoTestDetails details)
+		void m_refC3api_AutoTestResult(AutoTestDetails details)
 		{
 			if (AutoTestResult != null)
 				AutoTestResult(this, new AutoTestResultEventArgs()
@@ -214,9 +214,9 @@ namespace C3AgentIA
 		/// <summary>
 		/// Raised with null arguments; handlers cannot change the key returned to the agent.
 		/// </summary>
-		public event System.EventHandler SecurityAsked;
+		public event EventHandler SecurityAsked;
 
-		public event System.EventHandler SalesConfirmationAsked;
+		public event EventHandler SalesConfirmationAsked;
 
 	}
 }
